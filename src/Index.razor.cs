@@ -5,10 +5,6 @@ using Microsoft.Extensions.Localization;
 using EasyAbp.Abp.DynamicMenu.Localization;
 using MudBlazor;
 using Volo.Abp.AspNetCore.Components.Messages;
-using Volo.Abp.AspNetCore.Components.Notifications;
-using Volo.Abp.AspNetCore.Components.Web;
-using Volo.Abp.Users;
-using Volo.Abp.Localization;
 
 namespace EasyAbp.Abp.DynamicMenu.Blazor.Pages.Abp.DynamicMenu
 {

@@ -6,6 +6,7 @@ using System.Threading.Tasks;
 using CodeBeam.MudBlazor.Extensions.Components;
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Rendering;
+using Microsoft.Extensions.Localization;
 using MudBlazor;
 using EasyAbp.Abp.DynamicMenu.MenuItems;
 using EasyAbp.Abp.DynamicMenu.MenuItems.Dtos;
@@ -15,7 +16,6 @@ using MudExtensions;
 
 namespace EasyAbp.Abp.DynamicMenu.Blazor.Pages.Abp.DynamicMenu;
 
-[Route("/Abp/DynamicMenu/MenuItems/MenuItem")]
 public partial class MenuItem : MudCrudPageBase<IMenuItemAppService, MenuItemDto, MenuItemKey, GetMenuItemListInput, CreateMenuItemDto, UpdateMenuItemDto>
 {
     /// <summary>
@@ -30,7 +30,7 @@ public partial class MenuItem : MudCrudPageBase<IMenuItemAppService, MenuItemDto
     /// With no parent name set, only entries whose Name has no '.' are offered; once ParentName is
     /// non-null the full list is shown. Setting ParentName does not re-render the picker by itself.
     /// </summary>
-    protected ICollection<PermissionGrantInfoDto> PermissionGroups =>
+    protected ICollection<PermissionGrantInfoDto> CreatePermissionGroups =>
         NewEntity.ParentName is not null ? AllPermissions : AllPermissions.Where(p => !p.Name.Contains('.')).ToList();
 
     protected List<ToolBarButton> ToolBarItems = new()
@@ -80,12 +80,12 @@ public partial class MenuItem : MudCrudPageBase<IMenuItemAppService, MenuItemDto
         // and the reference has been assigned.
         Toolbar.AddButton(L["ExpandArea"], async () =>
         {
-            await TableRef.ExpandAllRowsAsync();
+            await TableRef.ExpandAllAsync();
         }, icon: MdiIcons.ModeExpand);
         
         Toolbar.AddButton(L["CollapsArea"], async () =>
         {
-            await TableRef.CollapseAllRowsAsync();
+            await TableRef.CollapseAllAsync();
         }, icon: MdiIcons.ModeCollapse);
 
         // Base toolbar items are added after the custom buttons, so the expand and collapse
@@ -108,7 +108,6 @@ public partial class MenuItem : MudCrudPageBase<IMenuItemAppService, MenuItemDto
         // Sequence numbers must stay constant and unique across renders so Blazor's diff can match
         // frames. Inserting a field means choosing numbers that collide with none of the ones that
         // follow.
-        AddTextField(builder, 89, L["MenuItemParentName"], () => NewEntity.ParentName, NewEntity.ParentName, value => NewEntity.ParentName = value);
         builder.AddMarkupContent(94, FieldSeparator);
         AddTextField(builder, 95, L["MenuItemName"], () => NewEntity.Name, NewEntity.Name, value => NewEntity.Name = value);
         builder.AddMarkupContent(100, FieldSeparator);
@@ -124,7 +123,7 @@ public partial class MenuItem : MudCrudPageBase<IMenuItemAppService, MenuItemDto
         // The picker takes sequences 125 to 130, then its separator takes 131. This is why the
         // next text field starts at 132.
         builder.OpenComponent<MudSelectExtended<PermissionGrantInfoDto>>(125);
-        builder.AddComponentParameter(126, "ItemCollection", PermissionGroups);
+        builder.AddComponentParameter(126, "ItemCollection", CreatePermissionGroups);
         builder.AddComponentParameter(127, "SearchBox", true);
         builder.AddComponentParameter(128, "Label", (string)L["MenuItemPermission"]);
         // ValueChanged is bound without a Value parameter, so the chosen permission is only
@@ -152,10 +151,10 @@ public partial class MenuItem : MudCrudPageBase<IMenuItemAppService, MenuItemDto
     /// caller must start at least five higher. For example, a field at 89 uses 89 to 93, and the
     /// separator after it takes 94.
     /// </summary>
-    private void AddTextField<TValue>(RenderTreeBuilder builder, int sequence, string label, Expression<Func<TValue>> field, TValue value, Action<TValue> setValue)
+    private void AddTextField<TValue>(RenderTreeBuilder builder, int sequence, LocalizedString label, Expression<Func<TValue>> field, TValue value, Action<TValue> setValue)
     {
         builder.OpenComponent<MudTextField<TValue>>(sequence);
-        builder.AddComponentParameter(sequence + 1, "Label", label);
+        builder.AddComponentParameter(sequence + 1, "Label", label.Value);
         builder.AddComponentParameter(sequence + 2, "For", field);
         builder.AddComponentParameter(sequence + 3, "Value", value);
         builder.AddComponentParameter(sequence + 4, "ValueChanged", EventCallback.Factory.Create<TValue>(this, setValue));

@@ -26,10 +26,10 @@ namespace EasyAbp.Abp.DynamicMenu.Blazor.Pages.Abp.DynamicMenu
         private void SetNewUrlBlazor(string value) => NewEntity.UrlBlazor = value;
 
         /// <summary>
-        /// Only the grant's Name is copied, and it goes to the item being edited, not to the new
+        /// Only the grant's Name is copied, and it goes to the new item (the create form's picker), not to the edited
         /// item.
         /// </summary>
-        private void OnPermissionChanged(PermissionGrantInfoDto e) => EditingEntity.Permission = e.Name;
+        private void OnPermissionChanged(PermissionGrantInfoDto e) => NewEntity.Permission = e.Name;
 
         private void SetNewOrder(int? value) => NewEntity.Order = value;
 
@@ -47,6 +47,16 @@ namespace EasyAbp.Abp.DynamicMenu.Blazor.Pages.Abp.DynamicMenu
             // instead of leaving CreateForm null.
             CreateForm = (MudForm)value;
         }
+
+        private void SetEditFormReference(object value) => EditForm = (MudForm)value;
+
+        private void OnSelectPermissionChanged(PermissionGrantInfoDto e)
+        {
+            _selectPermission = e;
+            EditingEntity.Permission = e?.Name;
+        }
+
+        private string PermissionToString(PermissionGrantInfoDto e) => e?.DisplayName ?? e?.Name;
 
         private void BuildCancelText(RenderTreeBuilder builder)
         {

@@ -10,7 +10,6 @@ using System.Collections.Generic;
 using System.Security.Claims;
 using Volo.Abp.AspNetCore.Components.Web.BasicTheme.Components;
 using Volo.Abp.Authorization.Permissions;
-using Volo.Abp.AutoMapper;
 using Volo.Abp.ObjectMapping;
 using Volo.Abp.PermissionManagement;
 using Volo.Abp.UI.Navigation;

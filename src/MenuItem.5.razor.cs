@@ -11,11 +11,9 @@ using Volo.Abp.AspNetCore.Components.Web.BasicTheme.Themes.Basic;
 using MudBlazor;
 using Volo.Abp.Application.Dtos;
 using Volo.Abp.PermissionManagement;
-using Volo.Abp.Users;
 
 namespace EasyAbp.Abp.DynamicMenu.Blazor.Pages.Abp.DynamicMenu
 {
-    [Route("/Abp/DynamicMenu/MenuItems/MenuItem")]
     public partial class MenuItem : MudCrudPageBase<IMenuItemAppService, MenuItemDto, MenuItemKey, GetMenuItemListInput, CreateMenuItemDto, UpdateMenuItemDto>
     {
         protected override async Task GetEntitiesAsync()
@@ -25,6 +23,7 @@ namespace EasyAbp.Abp.DynamicMenu.Blazor.Pages.Abp.DynamicMenu
             var result = await AppService.GetListAsync(new GetMenuItemListInput
             {
                 MaxResultCount = 100,
+                ParentName = Filter.ParentName,
                 Sorting = "Order"
             });
             TreeItemDatas = result.Items.Select(x => GetTreeItemData(x)).ToList();
@@ -55,13 +54,14 @@ namespace EasyAbp.Abp.DynamicMenu.Blazor.Pages.Abp.DynamicMenu
         {
             // Base setup runs first and may reset NewEntity, so the parent name must be assigned
             // afterwards.
-            await base.OpenCreateModalAsync();
+            await OpenCreateModalAsync();
             NewEntity.ParentName = parentName;
         }
 
-        protected override async Task OpenCreateModalAsync()
+        private async Task OpenCreateModalWithParentNamesAsync()
         {
             var menuItems = await AppService.GetMenuItemsAsync();
+            MenuItems = menuItems;
             // Parent choices are the distinct parent names already in use, fetched fresh each time
             // the create dialog opens.
             ParentNames = menuItems.Select(x => x.ParentName).Distinct().ToList();
@@ -72,7 +72,7 @@ namespace EasyAbp.Abp.DynamicMenu.Blazor.Pages.Abp.DynamicMenu
         /// Sequence numbers 0 to 9 must stay fixed per call so Blazor can diff the three buttons
         /// across renders.
         /// </summary>
-        protected RenderFragment EntityActions(TreeItemPresenter presenter) => builder =>
+        protected RenderFragment EntityActionsFragment(TreeItemPresenter presenter) => builder =>
         {
             builder.OpenComponent<EntityAction<MenuItemDto>>(0);
             builder.AddComponentParameter(1, "Icon", "<path d=\"M0 0h24v24H0z\" fill=\"none\"/><path d=\"M19 13h-6v6h-2v-6H5v-2h6V5h2v6h6v2z\"/>");

@@ -1,5 +1,3 @@
-using AutoMapper;
-using AutoMapper.Internal.Mappers;
 using EasyAbp.Abp.DynamicMenu.MenuItems;
 using EasyAbp.Abp.DynamicMenu.MenuItems.Dtos;
 using Microsoft.AspNetCore.Components;
@@ -15,7 +13,6 @@ using Volo.Abp.PermissionManagement;
 
 namespace EasyAbp.Abp.DynamicMenu.Blazor.Pages.Abp.DynamicMenu;
 
-[Route("/Abp/DynamicMenu/MenuItems/MenuItem")]
 public partial class MenuItem : MudCrudPageBase<IMenuItemAppService, MenuItemDto, MenuItemKey, GetMenuItemListInput, CreateMenuItemDto, UpdateMenuItemDto>
 {
     protected override async Task PostInitCreatingModalAsync(CreateMenuItemDto createInput)
@@ -24,7 +21,7 @@ public partial class MenuItem : MudCrudPageBase<IMenuItemAppService, MenuItemDto
         // fresh one.
         if (EditingEntityId != null)
         {
-            createInput.Id = EditingEntityId.Value;
+            createInput.Id = EditingEntityId;
         }
     }
 
@@ -32,7 +29,7 @@ public partial class MenuItem : MudCrudPageBase<IMenuItemAppService, MenuItemDto
     {
         // Only permissions with a ParentName are offered. Those without one are left out of the
         // list.
-        PermissionGroups = PermissionGrantInfoDtos
+        PermissionGroups = AllPermissions
             .Where(p => p.ParentName != null)
             .ToList();
         // Preselects the first offered permission. This is null when the list is empty.
@@ -44,8 +41,8 @@ public partial class MenuItem : MudCrudPageBase<IMenuItemAppService, MenuItemDto
     {
         await base.SetEntityByIdAsync(id);
         // Runs after the base call so EditingEntity is loaded. The selection is null when no
-        // permission matches the entity's PermissionName.
-        _selectPermission = PermissionGrantInfoDtos.FirstOrDefault(a => a.Name == EditingEntity.PermissionName);
+        // permission matches the entity's Permission.
+        _selectPermission = AllPermissions.FirstOrDefault(a => a.Name == EditingEntity.Permission);
     }
 
     private void BuildEditFormFields(RenderTreeBuilder builder)

@@ -5,7 +5,6 @@ using Microsoft.AspNetCore.Components;
 using Microsoft.Extensions.Localization;
 using Microsoft.Extensions.Logging;
 using Volo.Abp.AspNetCore.Components.Web.BasicTheme.Components;
-using Volo.Abp.ObjectExtending;
 using EasyAbp.Abp.DynamicMenu.Localization;
 using EasyAbp.Abp.DynamicMenu.MenuItems;
 using EasyAbp.Abp.DynamicMenu.MenuItems.Dtos;
@@ -24,7 +23,11 @@ public partial class MenuItem : MudCrudPageBase<IMenuItemAppService, MenuItemDto
     private List<TreeItemPresenter> TreeItemDatas = new();
     private List<PermissionGrantInfoDto> PermissionGroups = new();
     private PermissionGrantInfoDto? _selectPermission;
-    private List<MenuItemDto>? MenuItems { get; set; }
+    private MudTreeView<string> TableRef = default!;
+    private bool IsOpenedModal;
+
+    /// <summary>The container whose submenus the page lists; set by the address /MenuItem/{name}.</summary>
+    [Parameter] public string? ParentName { get => Filter.ParentName; set => Filter.ParentName = value; }
 
     protected override Task OnInitializedAsync()
     {
@@ -36,28 +39,6 @@ public partial class MenuItem : MudCrudPageBase<IMenuItemAppService, MenuItemDto
 
         return base.OnInitializedAsync();
     }
-    protected override async Task OnAfterRenderAsync(bool firstRender)
-    {
-        if (firstRender)
-        {
-            // Runs only on the first render, so the permission list and tree load once per page
-            // visit; later renders skip these calls.
-            var parentGroup = await PermissionAppService.GetAsync("Parent");
-            // The "Parent" group itself comes first, then each direct child; deeper descendants
-            // are never added.
-            PermissionGroups.Add(parentGroup);
-            if (parentGroup.Children.Any())
-            {
-                foreach (var permission in parentGroup.Children)
-                {
-                    PermissionGroups.Add(permission);
-                }
-            }
-            await LoadMenus();
-        }
-        await base.OnAfterRenderAsync(firstRender);
-    }
-
     protected override Task OpenEditModalAsync(MenuItemDto entity)
     {
         // The key is rebuilt from Name before the base edit runs, so Name is what identifies the
@@ -93,6 +74,7 @@ public partial class MenuItem : MudCrudPageBase<IMenuItemAppService, MenuItemDto
         var datas = await AppService.GetListAsync(new GetMenuItemListInput()
         {
             MaxResultCount = 100,
+            ParentName = Filter.ParentName,
             Sorting = "Order"
         }).ConfigureAwait(false);
         // Replaces the whole tree on each load, so every item comes back expanded after create,
@@ -142,7 +124,7 @@ public partial class MenuItem : MudCrudPageBase<IMenuItemAppService, MenuItemDto
         // navigation.
         NavigationManager.NavigateTo("/Abp/DynamicMenu/MenuItems/MenuItem/" + parentName, forceLoad: true);
     }
-    private async Task OpenCreateModalAsync(string parentName)
+    private async Task OpenSubmenuCreateModalAsync(string parentName)
     {
         // Clears any edit in progress and presets ParentName so the new item is created under the
         // chosen menu.
@@ -157,7 +139,7 @@ public partial class MenuItem : MudCrudPageBase<IMenuItemAppService, MenuItemDto
     }
     protected override async Task OpenCreateModalAsync()
     {
-        await base.OpenCreateModalAsync();
+        await OpenCreateModalWithParentNamesAsync();
         EditingEntity = null;
         // Set after the base call so the blank top-level DTO replaces whatever the base prepared.
         NewEntity = new CreateMenuItemDto();
