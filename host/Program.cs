@@ -8,6 +8,7 @@ using Volo.Abp.ObjectMapping;
 using Volo.Abp.PermissionManagement;
 
 var builder = WebApplication.CreateBuilder(args);
+builder.WebHost.UseStaticWebAssets();
 builder.Services.AddRazorComponents().AddInteractiveServerComponents();
 builder.Services.AddDynamicMenu();
 

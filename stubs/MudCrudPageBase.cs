@@ -171,11 +171,14 @@ public abstract class MudCrudPageBase<TAppService, TEntityDto, TKey, TGetListInp
         return Task.CompletedTask;
     }
 
-    /// <summary>Opens the page's own address (its route without parameters) for the entity.</summary>
+    /// <summary>
+    /// Opens the page's own address (its route without parameters) for the entity, with a full load:
+    /// the router would keep the page's instance and not start it anew.
+    /// </summary>
     protected void ToEntityDetailPage(string id)
     {
         var route = GetType().GetCustomAttributes<RouteAttribute>().First(r => !r.Template.Contains('{')).Template;
-        Navigation.NavigateTo(route + "/" + Uri.EscapeDataString(id));
+        Navigation.NavigateTo(route + "/" + Uri.EscapeDataString(id), forceLoad: true);
     }
 
     private async Task Run(Func<Task> action)
