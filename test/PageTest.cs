@@ -1,4 +1,4 @@
-using Bunit;
+using EasyAbp.Abp.DynamicMenu.Blazor.Pages.Abp.DynamicMenu;
 using EasyAbp.Abp.DynamicMenu.MenuItems;
 using EasyAbp.Abp.DynamicMenu.MenuItems.Dtos;
 using Microsoft.Extensions.DependencyInjection;
@@ -11,11 +11,14 @@ public abstract class PageTest : BunitContext, IAsyncLifetime
 {
     protected PageTest()
     {
+        DefaultWaitTimeout = TimeSpan.FromSeconds(10);
         JSInterop.Mode = JSRuntimeMode.Loose;
         Services.AddDynamicMenu();
-        Render<MudPopoverProvider>();
+        Popovers = Render<MudPopoverProvider>();
         Dialogs = Render<MudDialogProvider>();
     }
+
+    protected IRenderedComponent<MudPopoverProvider> Popovers { get; }
 
     protected IRenderedComponent<MudDialogProvider> Dialogs { get; }
 
@@ -31,12 +34,29 @@ public abstract class PageTest : BunitContext, IAsyncLifetime
             Name = name, ParentName = parentName, DisplayName = name + " menu", Order = order, Permission = permission,
         }).GetAwaiter().GetResult();
 
-    protected static void Click(IRenderedComponent<Microsoft.AspNetCore.Components.IComponent> cut, string text, int index = 0)
-        => cut.FindAll("button").Where(b => b.TextContent.Trim() == text).ElementAt(index).Click();
+    protected IRenderedComponent<MenuItem> RenderMenuPage(string parentName = null)
+        => Render<MenuItem>(p => p.Add(x => x.ParentName, parentName));
+
+    /// <summary>Clicks the button that reads the text, in the row of the item that shows the display name.</summary>
+    protected static void ClickRowAction(IRenderedComponent<MenuItem> cut, string displayName, string action)
+        => cut.FindAll(".mud-treeview-item-content").First(r => r.TextContent.Contains(displayName))
+            .QuerySelectorAll("button").First(b => b.TextContent.Trim() == action).Click();
+
+    protected static void ClickButton<T>(IRenderedComponent<T> cut, string text) where T : Microsoft.AspNetCore.Components.IComponent
+        => cut.FindAll("button").First(b => b.TextContent.Trim() == text).Click();
+
+    /// <summary>Opens the dialog's select at that index and picks the option that reads the text.</summary>
+    protected void Pick(int select, string option)
+    {
+        Dialogs.FindAll(".mud-select .mud-input-control-input-container")[select].MouseDown();
+        Popovers.WaitForAssertion(() => Popovers.FindAll(".mud-popover-open .mud-list-item")
+            .First(i => i.TextContent.Trim() == option).ClickAsync(new()).GetAwaiter().GetResult());
+    }
 
     /// <summary>Types into the dialog's field that carries the label.</summary>
     protected void Type(string label, string value)
     {
+        Dialogs.WaitForState(() => Dialogs.FindAll("label").Any(l => l.TextContent.Trim() == label));
         var id = Dialogs.FindAll("label").First(l => l.TextContent.Trim() == label).GetAttribute("for");
         Dialogs.Find($"#{id}").Change(value);
     }
