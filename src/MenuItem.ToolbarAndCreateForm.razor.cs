@@ -76,16 +76,16 @@ public partial class MenuItem : MudCrudPageBase<IMenuItemAppService, MenuItemDto
 
     protected override async Task SetToolbarItemsAsync()
     {
-        // These toolbar buttons act on TableRef, so they only work after the table has rendered
+        // These toolbar buttons act on TreeViewRef, so they only work after the tree has rendered
         // and the reference has been assigned.
         Toolbar.AddButton(L["ExpandArea"], async () =>
         {
-            await TableRef.ExpandAllAsync();
+            await TreeViewRef.ExpandAllAsync();
         }, icon: MdiIcons.ModeExpand);
         
         Toolbar.AddButton(L["CollapsArea"], async () =>
         {
-            await TableRef.CollapseAllAsync();
+            await TreeViewRef.CollapseAllAsync();
         }, icon: MdiIcons.ModeCollapse);
 
         // Base toolbar items are added after the custom buttons, so the expand and collapse

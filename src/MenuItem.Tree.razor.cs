@@ -37,6 +37,8 @@ namespace EasyAbp.Abp.DynamicMenu.Blazor.Pages.Abp.DynamicMenu
         {
             if (firstRender)
             {
+                // Runs only on the first render, so the permission list and tree load once per page
+                // visit; later renders skip these calls.
                 await LoadMenus();
                 // Permissions are read for provider "R" with an empty key, and all groups are
                 // flattened into one list.

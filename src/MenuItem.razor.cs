@@ -23,7 +23,7 @@ public partial class MenuItem : MudCrudPageBase<IMenuItemAppService, MenuItemDto
     private List<TreeItemPresenter> TreeItemDatas = new();
     private List<PermissionGrantInfoDto> PermissionGroups = new();
     private PermissionGrantInfoDto? _selectPermission;
-    private MudTreeView<string> TableRef = default!;
+    private MudTreeView<string> TreeViewRef = default!;
     private bool IsOpenedModal;
 
     /// <summary>The container whose submenus the page lists; set by the address /MenuItem/{name}.</summary>
